@@ -20,7 +20,8 @@ public class EnemySpawnSetup : MonoBehaviour
     }
     /// <summary>
     /// Waypoints with radarLevel 0 register on the first radar, all others on the second. The
-    /// weapon comes from the first enemy entry's WeaponList at the CampaignLevel index.
+    /// weapon comes from the first enemy entry's WeaponList at the CampaignLevel index, clamped so
+    /// levels past the end of the list reuse its last entry.
     /// </summary>
     void OnSpawn(GameObject obj, Waypoint wp)
     {
@@ -37,7 +38,8 @@ public class EnemySpawnSetup : MonoBehaviour
 
             e.radarIndex = radarIndex; 
 
-            int wid = Database.instance.Enemies[0].WeaponList[Account.instance.CampaignLevel];
+            int wid = Database.instance.Enemies[0].WeaponList[
+                Mathf.Clamp(Account.instance.CampaignLevel, 0, Database.instance.Enemies[0].WeaponList.Count - 1)];
             e.GiveWeapon(wid);
             e.OnSpawnPath = true;
         }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuBar : MonoBehaviour
+{
+    public void ShowMenuBar()
+    {
+        gameObject.SetActive(true);
+    }
+}

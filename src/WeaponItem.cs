@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponItem : MonoBehaviour
+{
+    public Transform MainSelectionCameraPosition;
+}
