@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,6 +12,14 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
+    /// <summary>Buttons that stand on one inner screen: clickable only while it shows.</summary>
+    static readonly Dictionary<string, string> screenOfButton = new Dictionary<string, string>
+    {
+        { "ProcessPayment", "EnoughCurrency" },
+        { "CloseEnoughCurrency", "EnoughCurrency" },
+        { "CloseNotEnoughCurrency", "NotEnoughCurrency" },
+    };
+
     public static void Main()
     {
         PlayerPrefs.Open(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
@@ -42,7 +51,8 @@ public static class Program
                 Touch(words[0], words[1], words.Length > 2 ? words[2] : "Player");
                 break;
             case "axis" when words.Length == 3:
-                Input.SetAxis(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+                int last = line.Trim().LastIndexOf(' ');
+                Input.SetAxis(line.Trim().Substring(5, last - 5).Trim(), float.Parse(line.Trim().Substring(last + 1), System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "wait" when words.Length == 2:
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -74,7 +84,7 @@ public static class Program
                 }
             }
         }
-        if (method == null)
+        if (method == null || screenOfButton.TryGetValue(method.Name, out string screen) && GameObject.Find(screen) == null)
         {
             Console.WriteLine("Nothing to click: " + objectName + " " + rest);
             return;

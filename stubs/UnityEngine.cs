@@ -436,7 +436,7 @@ namespace UnityEngine
                     Remove(c);
                 }
                 go.transform.SetParent(null);
-                objects.Remove(go);
+                objects.RemoveAll(o => ReferenceEquals(o, go));
                 go.destroyed = true;
                 return;
             }
@@ -456,7 +456,7 @@ namespace UnityEngine
             obj.destroyed = true;
             if (!(comp is Transform))
             {
-                comp.gameObject.components.Remove(comp);
+                comp.gameObject.components.RemoveAll(c => ReferenceEquals(c, comp));
             }
         }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
             Quaternion rot = rotation;
             if (parent != null)
             {
-                parent.children.Remove(this);
+                parent.children.RemoveAll(c => ReferenceEquals(c, this));
             }
             parent = newParent;
             if (newParent != null)
