@@ -101,7 +101,7 @@ public static class Scene
             w.hitChance = 80;
             w.DamageStart = w.Damage = 10 + 10 * i;
             w.DamageEnd = 30 + 10 * i;
-            w.ClipSizeStart = 6 + 6 * i;
+            w.ClipSizeStart = w.ClipSize = 6 + 6 * i;
             w.ClipSizeEnd = 14 + 6 * i;
             w.SpeedStart = 0.5f;
             w.SpeedEnd = 0.3f;

@@ -16,7 +16,7 @@ namespace Unibill
 
         public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
 
-        /// <summary>Reads the project's purchasable-item list, one "id name" a line.</summary>
+        /// <summary>A fresh store: reads the project's purchasable-item list, one "id name" a line.</summary>
         public static void Initialise(object listener)
         {
             AllPurchasableItems = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "PurchasableItems.txt"))
@@ -24,6 +24,7 @@ namespace Unibill
                 .ToArray();
             counts = new int[AllPurchasableItems.Length];
             paying = false;
+            onPurchaseCompleteEvent = null;
         }
 
         /// <summary>For tests only: the store takes payment from now on.</summary>
