@@ -314,9 +314,9 @@ public static class Scene
         zombie.hitObject = Make("HitEffect", obj).AddComponent<ParticleSystem>();
         zombie.lockOnPoint = Make("LockOnPoint", obj).transform;
         zombie.lockOnPoint.localPosition = new Vector3(0, 1.5f, 0);
-        zombie.AlertCircle = Make("AlertCircle", obj);
-        zombie.AlertCircle.AddComponent<ExclamationTween>();
         zombie.DetectionCircle = Make("DetectionCircle", obj);
+        zombie.AlertCircle = Make("AlertCircle", zombie.DetectionCircle);
+        zombie.AlertCircle.AddComponent<ExclamationTween>();
         foreach (string circle in new[] { "Outer", "Inner" })
         {
             GameObject area = Make(circle, zombie.DetectionCircle);
@@ -341,7 +341,7 @@ public static class Scene
         Trigger(Make("Stairs", obj)).AddComponent<HeightTransition>().toLevel = 1;
         set.SafeZoneBox = Make("SafeZone", obj, false);
 
-        Waypoint patrolA = Point("PatrolA", obj, new Vector3(0, 0, 10), 1);
+        Waypoint patrolA = Point("PatrolA", obj, new Vector3(0, 0, 10), 0);
         Waypoint patrolB = Point("PatrolB", obj, new Vector3(6, 0, 10), 1);
         patrolA.WaypointConnections.Add(patrolB);
         patrolB.ReverseWaypointConnections.Add(patrolA);
