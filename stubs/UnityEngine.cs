@@ -147,16 +147,11 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>() where T : Component
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObject.SendMessage(methodName, value);
         }
     }
 

@@ -161,7 +161,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { parameters[name] = true; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
     }
 
     public class AudioSource : Behaviour

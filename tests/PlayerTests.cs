@@ -134,8 +134,8 @@ public class PlayerTests : SceneTest
     {
         ReachKillObjective();
         Zombie zombie = Zombie(1);
-        Transform inner = zombie.transform.SearchChild("Inner");
-        Transform outer = zombie.transform.SearchChild("Outer");
+        GameObject inner = zombie.transform.SearchChild("Inner").gameObject;
+        GameObject outer = zombie.transform.SearchChild("Outer").gameObject;
         Collider body = Player.GetComponent<Collider>();
 
         outer.SendMessage("OnTriggerEnter", body);
