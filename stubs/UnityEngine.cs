@@ -281,8 +281,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += FrameTime;
-            List<MonoBehaviour> live = Live();
-            foreach (MonoBehaviour b in live)
+            foreach (MonoBehaviour b in Live())
             {
                 if (!b.started && IsRunning(b))
                 {
@@ -294,22 +293,10 @@ namespace UnityEngine
             while (fixedTime + FixedTime <= Time.time)
             {
                 fixedTime += FixedTime;
-                foreach (MonoBehaviour b in Live())
-                {
-                    if (b.started)
-                    {
-                        Call(b, "FixedUpdate", null);
-                    }
-                }
+                Send("FixedUpdate");
             }
             Time.deltaTime = FrameTime;
-            foreach (MonoBehaviour b in Live())
-            {
-                if (b.started)
-                {
-                    Call(b, "Update", null);
-                }
-            }
+            Send("Update");
             foreach (Invocation i in invokes.Where(i => i.at <= Time.time).ToList())
             {
                 invokes.Remove(i);
@@ -325,6 +312,18 @@ namespace UnityEngine
                 Remove(obj);
             }
             destroyQueue.Clear();
+        }
+
+        /// <summary>Sends a per-frame message to each started behaviour that is still enabled and active.</summary>
+        static void Send(string message)
+        {
+            foreach (MonoBehaviour b in Live())
+            {
+                if (b.started && IsRunning(b))
+                {
+                    Call(b, message, null);
+                }
+            }
         }
 
         static List<MonoBehaviour> Live()
