@@ -74,6 +74,7 @@ public class Enemy : MonoBehaviour
         player = GameManager.instance.player;
         if(waypoint != null)
         {
+            toPoint = waypoint;
             UpdatePoint(waypoint);
         }
 
@@ -294,7 +295,7 @@ public class Enemy : MonoBehaviour
                             curSound.volume = volume;
                             curSound.Play();
                         }
-                        bool hitPlayer = hitChance(dist);
+                        bool hitPlayer = hitChance(Mathf.Sqrt(dist));
 
                         if (hitPlayer)
                         {

@@ -60,10 +60,10 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void RangedEnemyRarelyHitsFromAfarAndNeverPastItsRange()
+    public void RangedEnemyHitsHalfAsOftenAtTwentyUnitsAndNeverPastItsRange()
     {
         PlaceRangedEnemy(20);
-        Assert.InRange(HitsIn(2), 0, 5);
+        Assert.InRange(HitsIn(2), 35, 65);
         ranged.transform.position = new Vector3(0, 0, -36);
         Assert.Equal(0, HitsIn(1));
     }
