@@ -35,7 +35,8 @@ public static class Program
 
     public static void Execute(string line)
     {
-        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string trimmed = line.Trim();
+        string[] words = trimmed.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
             return;
@@ -51,8 +52,8 @@ public static class Program
                 Touch(words[0], words[1], words.Length > 2 ? words[2] : "Player");
                 break;
             case "axis" when words.Length == 3:
-                int last = line.Trim().LastIndexOf(' ');
-                Input.SetAxis(line.Trim().Substring(5, last - 5).Trim(), float.Parse(line.Trim().Substring(last + 1), System.Globalization.CultureInfo.InvariantCulture));
+                int last = trimmed.LastIndexOf(' ');
+                Input.SetAxis(trimmed.Substring(5, last - 5).Trim(), float.Parse(trimmed.Substring(last + 1), System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "wait" when words.Length == 2:
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));

@@ -41,7 +41,7 @@ public class EnemyTests : SceneTest
     static int HitsIn(float seconds)
     {
         float before = Player.myCharacter.Health;
-        Run("wait " + seconds);
+        Run(System.FormattableString.Invariant($"wait {seconds}"));
         return (int)(before - Player.myCharacter.Health);
     }
 

@@ -119,10 +119,10 @@ public class PlayerTests : SceneTest
     public void ZombiesPatrolForwardAndBack(int spawnWait)
     {
         LevelManager.instance.Campaign[0].CustomPath.EnemySpawns[0].GetComponent<Waypoint>().WaitTime = spawnWait;
-        Run("click Managers StartCampaign", "wait " + spawnWait * 0.9f);
+        Run("click Managers StartCampaign", System.FormattableString.Invariant($"wait {spawnWait * 0.9f}"));
         Zombie patrol = Zombie(0);
         Assert.Equal(new Vector3(0, 0, 10), patrol.transform.position);
-        Run("wait " + (spawnWait * 0.1f + 0.5f));
+        Run(System.FormattableString.Invariant($"wait {spawnWait * 0.1f + 0.5f}"));
         Assert.InRange(patrol.transform.position.x, 0.8f, 1.2f);
         Animation model = Enumerable.Range(0, patrol.transform.childCount).Select(i => patrol.transform.GetChild(i).GetComponent<Animation>())
             .First(a => a != null && a.gameObject.activeSelf);
