@@ -56,7 +56,7 @@ public class ObjectiveManager : MonoBehaviour
 			case ObjectiveSet.ObjectiveTypes.StandYourGround: CheckObjective(); break;
 		}
 
-		for(int i = 0; i < curObjective.Conditions.Count; i++)
+		for(int i = 0; curObjective != null && i < curObjective.Conditions.Count; i++)
 		{
 			switch(curObjective.Conditions[i].conditionType)
 			{
@@ -82,6 +82,7 @@ public class ObjectiveManager : MonoBehaviour
 
 	public void SetCurrentObjective()
 	{	
+		if(curObjective == null)return;
 		string sub = "";
 		switch(curObjective.objectiveType)
 		{
@@ -258,7 +259,7 @@ public class ObjectiveManager : MonoBehaviour
 				}
 				break;
 		}
-		for(int i = 0; i < curObjective.Conditions.Count; i++)
+		for(int i = 0; curObjective != null && i < curObjective.Conditions.Count; i++)
 		{			
 			switch(curObjective.Conditions[i].conditionType)
 			{
@@ -306,7 +307,7 @@ public class ObjectiveManager : MonoBehaviour
 				break;
 		}
 
-		for(int i = 0; i < curObjective.Conditions.Count; i++)
+		for(int i = 0; curObjective != null && i < curObjective.Conditions.Count; i++)
 		{			
 			switch(curObjective.Conditions[i].conditionType)
 			{
@@ -337,7 +338,7 @@ public class ObjectiveManager : MonoBehaviour
 
 	public bool checkIsConditionUndetected(){
 		bool isCondition = false;
-		for(int i = 0; i < curObjective.Conditions.Count; i++)
+		for(int i = 0; curObjective != null && i < curObjective.Conditions.Count; i++)
 		{
 			if(curObjective.Conditions[i].conditionType == ObjectiveSet.ConditionTypes.Undetected){
 				isCondition = true;

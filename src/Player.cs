@@ -234,13 +234,16 @@ public class Player : MonoBehaviour
                 if (Time.time > fireStart + myWeapon.Speed)
                 {
                     myWeapon.CurrentClip -= myWeapon.AmmoPerShot;
-                    UIManager.instance.SetAmmo(myWeapon.CurrentClip, 999);
+                    UIManager.instance.SetAmmo(myWeapon.CurrentClip, myAmmo.Amount);
 
                     // Reload starts as soon as the clip cannot pay for one more shot, not when it
                     // reaches zero.
                     if (myWeapon.CurrentClip < myWeapon.AmmoPerShot)
                     {
-                        myWeapon.audio.Stop();
+                        if (myWeapon.audio != null)
+                        {
+                            myWeapon.audio.Stop();
+                        }
                         Reload();
                         if (myWeapon.ReloadSound != null)
                         {
@@ -320,7 +323,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            if (myWeapon.audio.isPlaying)
+            if (myWeapon.audio != null && myWeapon.audio.isPlaying)
             {
                 myWeapon.audio.Stop();
             }

@@ -75,6 +75,10 @@ public class SpawnSystem : MonoBehaviour
     {
         spawned.Remove(g);
     }
+	void OnEnable()
+	{
+        if (ts != null) ts.OnAction += OnSpawn;
+    }
 	void OnDisable()
 	{
         ts.OnAction -= OnSpawn;
@@ -91,12 +95,14 @@ public class SpawnSystem : MonoBehaviour
         LevelManager.instance.currentRoom.OnEnemyKill += OnEnemyKill;
         spawnPointcount = 0;
         if (spawned != null)
+        {
             foreach (GameObject g in spawned)
             {
                 Enemy e = g.GetComponent<Enemy>();
                 Destroy(g);
             }
-        spawned.Clear();
+            spawned.Clear();
+        }
 
         if (ts == null) ts = GetComponent<TimedActionSystem>();
         ts.Reset();
@@ -113,9 +119,9 @@ public class SpawnSystem : MonoBehaviour
         if(ts == null) ts = GetComponent<TimedActionSystem>();
         if (SpawnObjects == null || SpawnPoints == null) return;
 
-		// With 3 objects and Random.value 0.5, the index is FloorToInt(1.5) = 1.
-		int oId = Mathf.FloorToInt(Random.value * SpawnObjects.Length);
-		int sId = Mathf.FloorToInt(Random.value * SpawnPoints.Length);
+		// The int form of Random.Range leaves out its maximum, so both indices stay inside the arrays.
+		int oId = Random.Range(0, SpawnObjects.Length);
+		int sId = Random.Range(0, SpawnPoints.Length);
 
         GameObject newGO = Instantiate(SpawnObjects[oId]) as GameObject;
         if(Parent != null)

@@ -43,6 +43,7 @@ public class LevelTests : SceneTest
         Assert.Equal("4/4", Text("Objective/Number"));
         Run("wait 10.1");
         Assert.True(Shown("Victory"));
+        Assert.DoesNotContain("Error", Log.ToString());
         Assert.Equal("500", Text("SoftReward"));
         Assert.Equal("150", Text("XPReward"));
         Assert.Equal(1500, Account.SoftCurrency);
@@ -56,6 +57,20 @@ public class LevelTests : SceneTest
         LevelManager.instance.Campaign.Add(second);
         Run("click Managers QuitToMenu", "click Managers StartCampaign");
         Assert.Same(second, ObjectiveManager.instance.currentObjectiveSet);
+    }
+
+    [Theory]
+    [InlineData(1, "wait 0.1")]
+    [InlineData(3, "enter Keycard")]
+    public void LevelEndsCleanlyOnAnActionOrAKillObjectiveMetBeforeItStarts(int kept, string last)
+    {
+        LevelManager.instance.Campaign[0].Objectives.RemoveRange(kept, 4 - kept);
+        Run("click Managers StartCampaign", "wait 0.1");
+        KillRoom();
+        Run("enter ActionPoint", "wait 2.1", last, "wait 0.1");
+        Assert.True(Shown("Victory"));
+        Run("click Player StartFiring", "wait 0.1");
+        Assert.DoesNotContain("Error", Log.ToString());
     }
 
     [Fact]
@@ -133,6 +148,13 @@ public class LevelTests : SceneTest
     public void StandYourGroundSpawnsWavesUntilTheTimeIsUp()
     {
         Account.CampaignLevel = 5;
+        foreach (Waypoint spawn in LevelManager.instance.Campaign[0].WaypointSpawn)
+        {
+            spawn.WaitTime = 1;
+        }
+        GameObject spawner = GameObject.Find("SpawnSystem");
+        spawner.SetActive(false);
+        spawner.SetActive(true);
         ReachKillObjective();
         KillRoom();
         Run("wait 0.1");
@@ -146,6 +168,7 @@ public class LevelTests : SceneTest
         Assert.True(timer.SpawnRate > 3.4f);
         Assert.All(wave, z => Assert.True(z.OnSpawnPath && z.WeaponMeshes[2].activeSelf));
         Assert.Contains(wave[0].transform, UIManager.instance.firstRadar.Enemies);
+        Assert.Equal(20, wave.Last().transform.position.z, 3);
 
         Run("wait 8");
         Assert.True(Shown("Victory"));
@@ -154,6 +177,14 @@ public class LevelTests : SceneTest
         int total = timer.TotalCount;
         Run("wait 2");
         Assert.Equal(total, timer.TotalCount);
+    }
+
+    [Fact]
+    public void SpawnSystemResetsBeforeItStarts()
+    {
+        GameObject obj = new GameObject("Spawner");
+        obj.AddComponent<TimedActionSystem>();
+        obj.AddComponent<SpawnSystem>().Reset();
     }
 
     [Fact]

@@ -97,6 +97,17 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
+    public void WeaponWithoutSoundReloadsAndLeavesTheFiringPose()
+    {
+        ReachKillObjective();
+        Player.myWeapon.audio = null;
+        Run("click Player EnterCover", "click Player StartFiring", "wait 3.2");
+        Assert.True(Shown("ReloadMark"));
+        Run("click Player StopFiring", "wait 0.1");
+        Assert.Equal(Player.PlayerState.InCover, Player.playerState);
+    }
+
+    [Fact]
     public void PickedUpWeaponGivesItsClipOnceAndTheWeaponOnce()
     {
         Run("click Managers StartCampaign");

@@ -11,8 +11,12 @@ using Xunit;
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
+    /// <summary>What the run printed; the engine prints each exception that a message throws.</summary>
+    protected readonly System.IO.StringWriter Log = new System.IO.StringWriter();
+
     protected SceneTest()
     {
+        Console.SetOut(Log);
         Engine.Reset();
         UnityEngine.Random.InitState(7);
         Scene.Build();
@@ -22,6 +26,7 @@ public abstract class SceneTest : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
     }
 
     protected static void Run(params string[] commands)
