@@ -61,7 +61,7 @@ public class ConfirmPurchase : MonoBehaviour
 
     private void EnoughCurrency()
     {
-        string display = MenuManager.instance.ConvertToSortedString(Amount);
+        string display = MenuManager.instance.ConvertToShortString(Amount);
 
         AmountLabel.text = (display);
         SoftIcon.SetActive(withSoft);

@@ -156,8 +156,8 @@ public class CustomizeMenu : MonoBehaviour
             SoftButton.gameObject.SetActive(true);
             HardButton.gameObject.SetActive(true);
 
-            SoftPrice.text = MenuManager.instance.ConvertToSortedString(curItem.SoftPrice);
-            HardPrice.text = MenuManager.instance.ConvertToSortedString(curItem.HardPrice);
+            SoftPrice.text = MenuManager.instance.ConvertToShortString(curItem.SoftPrice);
+            HardPrice.text = MenuManager.instance.ConvertToShortString(curItem.HardPrice);
         }
     }
 

@@ -26,8 +26,8 @@ public class EndScreen : MonoBehaviour
         {
             int reward = stats.Reward;
             int xp = stats.XP;
-            SoftReward.text = MenuManager.instance.ConvertToSortedString(reward);
-            XPReward.text = MenuManager.instance.ConvertToSortedString(xp);
+            SoftReward.text = MenuManager.instance.ConvertToShortString(reward);
+            XPReward.text = MenuManager.instance.ConvertToShortString(xp);
         }
         else
         {
@@ -63,7 +63,7 @@ public class EndScreen : MonoBehaviour
     {
         VideoReward.SetActive(false);
         // Uses the stats kept by ShowEndScreen, so this callback must come after it.
-        VideoAmount.text = "+" + MenuManager.instance.ConvertToSortedString(curStats.VideoReward);
+        VideoAmount.text = "+" + MenuManager.instance.ConvertToShortString(curStats.VideoReward);
         VideoAmount.gameObject.SetActive(true);
         
         // The bonus is added and saved here, apart from the normal reward.

@@ -28,7 +28,7 @@ public class MenuManager : MonoBehaviour
     /// <summary>
     /// Short-number text: 950 stays "950", 1500 gives "1.5K", 2500000 gives "2.5M".
     /// </summary>
-    public string ConvertToSortedString(int amount)
+    public string ConvertToShortString(int amount)
     {
         if (amount < 1000)
         {
@@ -43,8 +43,8 @@ public class MenuManager : MonoBehaviour
 
     public void UpdateTopbar()
     {
-        SoftCurrencyLabel.text = ConvertToSortedString(Account.instance.SoftCurrency);
-        HardCurrencyLabel.text = ConvertToSortedString(Account.instance.HardCurrency);
+        SoftCurrencyLabel.text = ConvertToShortString(Account.instance.SoftCurrency);
+        HardCurrencyLabel.text = ConvertToShortString(Account.instance.HardCurrency);
     }
 
     public void CloseAllMenus()

@@ -193,9 +193,9 @@ public class MenuTests : SceneTest
     public void ShortNumbersDropAZeroDecimal()
     {
         MenuManager menu = MenuManager.instance;
-        Assert.Equal("950", menu.ConvertToSortedString(950));
-        Assert.Equal("1.5K", menu.ConvertToSortedString(1500));
-        Assert.Equal("20K", menu.ConvertToSortedString(20000));
-        Assert.Equal("2.5M", menu.ConvertToSortedString(2500000));
+        Assert.Equal("950", menu.ConvertToShortString(950));
+        Assert.Equal("1.5K", menu.ConvertToShortString(1500));
+        Assert.Equal("20K", menu.ConvertToShortString(20000));
+        Assert.Equal("2.5M", menu.ConvertToShortString(2500000));
     }
 }
