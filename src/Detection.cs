@@ -9,7 +9,7 @@ public class Detection : MonoBehaviour {
     private bool inInner = false;
     private Transform player = null;
     public Zombie myZombie;
-    private bool alerOthers = false;
+    private bool alertOthers = false;
 
     void FixedUpdate () {
         // Once the room is alerted this detector has nothing left to do.
@@ -59,7 +59,7 @@ public class Detection : MonoBehaviour {
     private void AlertZombie()
     {
         myZombie.SetAlerted();
-        alerOthers = true;
+        alertOthers = true;
         LevelManager.instance.currentRoom.AlertEnemies();
         SoundManager.instance.PlayGrunt();
         // Removes only this component, so the detector fires at most once.
@@ -70,7 +70,7 @@ public class Detection : MonoBehaviour {
     {
         // Only acts after AlertZombie has run. It passes the alert to one zombie standing in this
         // trigger.
-        if (!alerOthers)
+        if (!alertOthers)
         {
             return;
         }

@@ -40,12 +40,12 @@ public class ObjectiveManager : MonoBehaviour
 			case ObjectiveSet.ObjectiveTypes.DoActionAtLocation: 				
 				if(actionStarted)
 				{
-					// c is the seconds of holding still needed and f is the fraction already held.
-					// With timeToStayInTrigger 4 and 1 second in the trigger, c = 3 and f = 0.25.
-					float c = curObjective.timeToStayInTrigger - (Time.time - actionStartTime);
-					float f = 1 - ((float) c / curObjective.timeToStayInTrigger);
+					// With timeToStayInTrigger 4 and 1 second in the trigger, remaining = 3 and
+					// fraction = 0.25.
+					float remaining = curObjective.timeToStayInTrigger - (Time.time - actionStartTime);
+					float fraction = 1 - (remaining / curObjective.timeToStayInTrigger);
 					
-					ActionBarFill.fillAmount = f;
+					ActionBarFill.fillAmount = fraction;
 					
 					// Once the hold time has passed, this call gets past CompleteObjective's early
 					// return and advances the objective.
@@ -239,15 +239,15 @@ public class ObjectiveManager : MonoBehaviour
 				{
 					// With Amount 10 and Kills 7, this shows "Remaining: 3". It goes negative if
 					// Kills passes Amount.
-					int am = curObjective.Amount - LevelManager.instance.campaignStats.Kills;
-					Objective.UpdateSubText("Remaining: " + am);
+					int remaining = curObjective.Amount - LevelManager.instance.campaignStats.Kills;
+					Objective.UpdateSubText("Remaining: " + remaining);
 					if(LevelManager.instance.campaignStats.Kills >= curObjective.Amount) CompleteObjective();
 				}
 				break;
 			case ObjectiveSet.ObjectiveTypes.StandYourGround: 
 				{
-					float f = curObjective.time - (Time.time-curObjective.startTime);
-					Objective.UpdateSubText(UIManager.instance.ConvertToTime(f));
+					float timeLeft = curObjective.time - (Time.time-curObjective.startTime);
+					Objective.UpdateSubText(UIManager.instance.ConvertToTime(timeLeft));
 					// Uses <=, so the objective completes exactly at the limit.
 					if(curObjective.startTime + curObjective.time <= Time.time)
 					{
@@ -265,8 +265,8 @@ public class ObjectiveManager : MonoBehaviour
 			{
 			case ObjectiveSet.ConditionTypes.WithinTime: 
 					{
-						float f = curObjective.time - (Time.time-curObjective.startTime);
-						Objective.UpdateSubText(UIManager.instance.ConvertToTime(f));
+						float timeLeft = curObjective.time - (Time.time-curObjective.startTime);
+						Objective.UpdateSubText(UIManager.instance.ConvertToTime(timeLeft));
 						// WithinTime shares the objective's time and startTime fields with
 						// StandYourGround.
 						if(curObjective.startTime + curObjective.time <= Time.time)
