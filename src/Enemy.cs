@@ -271,7 +271,6 @@ public class Enemy : MonoBehaviour
             {
 
                 RaycastHit hit;
-                Ray ray = new Ray(transform.position, GameManager.instance.player.transform.position - transform.position);
                 LayerMask tempLayers = LockOnLayers | IgnoreLayers;
                 Vector3 fwd = player.transform.position - transform.position;
 
@@ -332,8 +331,8 @@ public class Enemy : MonoBehaviour
         { return false; }
         // Falls linearly from 100 at minHitDistance to 0 at maxHitDistance, about 3.33 per unit. A
         // dist of 20 gives 100 - 3.33*15 = 50.
-        float player_to_enemy = Mathf.Clamp(100-(100/(maxHitDistance-minHitDistance))*(dist- minHitDistance), 0,100);
-        float hit = myWeapon.hitChance * (player_to_enemy / 100f);
+        float distanceChance = Mathf.Clamp(100-(100/(maxHitDistance-minHitDistance))*(dist- minHitDistance), 0,100);
+        float hit = myWeapon.hitChance * (distanceChance / 100f);
         hit *= GameManager.instance.player.playerState == Player.PlayerState.FiringInCover ? 0.5f : 1f;
         // The roll is an integer from 0 to 99. Because the test is <=, a hit value of 0 still
         // lands on a roll of 0.

@@ -189,18 +189,15 @@ public class Player : MonoBehaviour
     /// </summary>
     public void PickupWeapon(Weapon weapon, out bool pickedUp)
     {
-        bool found = false;
         for (int i = 0; i < Database.instance.ammoPool.Count; i++)
         {
             if (weapon.ammoType == Database.instance.ammoPool[i].ammoType)
             {
-                Database.AmmoPool ammoType = Database.instance.ammoPool[i];
-                ammoType.Amount += weapon.ClipSize;
+                Database.instance.ammoPool[i].Amount += weapon.ClipSize;
                 UIManager.instance.SetAmmo(myWeapon.CurrentClip, myAmmo.Amount);
                 pickedUp = true;
                 SoundManager.instance.PlayLootpickup();
 
-                //found
                 for (int e = 0; e < weaponInventory.Count; e++)
                 {
                     // A weapon already held by name only gives ammo and is not added twice.
@@ -537,8 +534,7 @@ public class Player : MonoBehaviour
         var dir = targetEnemy.lockOnPoint.position - mainCam.transform.position;
         var rotation = Quaternion.LookRotation(dir);
         Debug.DrawRay(mainCam.transform.position, dir);
-        Vector3 euler = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, rotation.eulerAngles.z);
-        playerController.AdjustRotation(rotation, euler);
+        playerController.AdjustRotation(rotation, rotation.eulerAngles);
     }
     #endregion
 }

@@ -98,7 +98,6 @@ public class SpawnSystem : MonoBehaviour
         {
             foreach (GameObject g in spawned)
             {
-                Enemy e = g.GetComponent<Enemy>();
                 Destroy(g);
             }
             spawned.Clear();
